@@ -39,7 +39,7 @@ namespace BookObjects
             if (!string.IsNullOrEmpty(Site)) sql +=  ",'" +  Site.Replace("'","''")  + "'";
             sql += " )";
             Settings.ExecuteSQL(sql);
-            if (Settings.TheDatabase == Settings.DatabaseUsed.MDB)
+            if (Settings.TheDatabase != Settings.DatabaseUsed.None)
             {
                 sql = "select max(IDPublisher) as nr from Publisher";
                 using (DbConnection dbCon = Settings.TheConnection)
