@@ -1,12 +1,12 @@
 """Stand-in for SQL Server, not SQL Server: speaks the part of TDS that Mono's SqlClient uses
 (prelogin, login, SQL batch) on 127.0.0.1:1433, accepts any login and hands each batch to SQLite,
-whose data it keeps in stubs/book.db, made from 002_BookObjects/sql/Publisher.sql when missing.
+whose data it keeps in stubs/book.db, made from BookObjects/sql/Publisher.sql when missing.
 Usage: python3 stubs/sqlserver.py [command ...] serves while the command runs, or until stopped."""
 import os, re, socket, sqlite3, struct, subprocess, sys, threading
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 DB = os.path.join(HERE, 'book.db')
-SCHEMA = os.path.join(HERE, '..', '002_BookObjects', 'sql', 'Publisher.sql')
+SCHEMA = os.path.join(HERE, '..', 'BookObjects', 'sql', 'Publisher.sql')
 PORT = 1433
 
 
