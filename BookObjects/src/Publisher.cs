@@ -50,8 +50,7 @@ namespace BookObjects
                         cmd.CommandType = CommandType.Text;
                         cmd.CommandText = sql;
                         cmd.Connection = dbCon;
-                        Object tmp = cmd.ExecuteScalar();
-                        IDPublisher = int.Parse(tmp.ToString());
+                        IDPublisher = int.Parse(cmd.ExecuteScalar().ToString());
                     }
                 }
             }

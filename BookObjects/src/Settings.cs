@@ -73,7 +73,7 @@ namespace BookObjects
             {
                 dbCon.Open();
                 DbCommand cmd = TheCommand;
-                cmd.CommandText = SQL; ;
+                cmd.CommandText = SQL;
                 cmd.CommandType = CommandType.Text;
                 cmd.Connection = dbCon;
                 cmd.ExecuteNonQuery();
